@@ -1,0 +1,63 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Browser;
+
+namespace ChinookMusicStoreApp
+{
+    public partial class App : Application
+    {
+        public App()
+        {
+            // Handlers are attached before InitializeComponent so startup, exit and unhandled
+            // errors are all routed here.
+            this.Startup += this.Application_Startup;
+            this.Exit += this.Application_Exit;
+            this.UnhandledException += this.Application_UnhandledException;
+
+            InitializeComponent();
+        }
+
+        private void Application_Startup(object sender, StartupEventArgs e)
+        {
+            // The page becomes the root visual only once startup fires; it is set only this once.
+            this.RootVisual = new MainPage();
+        }
+
+        private void Application_Exit(object sender, EventArgs e)
+        {
+
+        }
+        private void Application_UnhandledException(object sender, ApplicationUnhandledExceptionEventArgs e)
+        {
+            // If the app is running outside of the debugger then report the exception using
+            // the browser's exception mechanism.
+            if (!System.Diagnostics.Debugger.IsAttached)
+            {
+
+                // NOTE: This will allow the application to continue running after an exception has been thrown
+                // but not handled. 
+                e.Handled = true;
+                // Reporting is queued on the dispatcher so the browser error is raised after this
+                // handler returns, not inside it.
+                Deployment.Current.Dispatcher.BeginInvoke(delegate { ReportErrorToDOM(e); });
+            }
+        }
+        private void ReportErrorToDOM(ApplicationUnhandledExceptionEventArgs e)
+        {
+            // Any failure while reporting is swallowed so the error path cannot throw again.
+            try
+            {
+                string errorMsg = e.ExceptionObject.Message + e.ExceptionObject.StackTrace;
+                // Double quotes become single quotes and CRLF becomes a literal \n so the message
+                // fits inside the quoted JavaScript string below.
+                errorMsg = errorMsg.Replace('"', '\'').Replace("\r\n", @"\n");
+
+                System.Windows.Browser.HtmlPage.Window.Eval("throw new Error(\"Unhandled Error in Silverlight 2 Application " + errorMsg + "\");");
+            }
+            catch (Exception)
+            {
+            }
+        }
+    }
+}
