@@ -1,5 +1,5 @@
 // Stands in for the Silverlight browser plug-in: starts the application that the page at the
-// given address serves, prints its root visual, and runs the work queued on its dispatcher.
+// given address serves, prints its root visual, runs the work queued on its dispatcher, then ends it.
 namespace Stubs
 {
     using System;
@@ -12,9 +12,11 @@ namespace Stubs
     {
         public static void Main(string[] args)
         {
-            UserControl page = (UserControl)Start(new Uri(args[0])).RootVisual;
+            Application application = Start(new Uri(args[0]));
+            UserControl page = (UserControl)application.RootVisual;
             Console.WriteLine("RootVisual: " + page.GetType() + ", Content: " + page.Content.GetType() + " " + page.Content.Name);
             Run();
+            application.End();
         }
 
         public static Application Start(Uri pageUri)

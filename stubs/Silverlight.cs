@@ -63,6 +63,12 @@ namespace System.Windows
             this.Startup?.Invoke(this, new StartupEventArgs());
         }
 
+        // As the plug-in does when the page goes away.
+        internal void End()
+        {
+            this.Exit?.Invoke(this, EventArgs.Empty);
+        }
+
         internal bool Report(Exception exception)
         {
             ApplicationUnhandledExceptionEventArgs e = new ApplicationUnhandledExceptionEventArgs(exception);
