@@ -141,12 +141,13 @@ namespace Stubs
                 }
                 else if (input is DbFilterExpression)
                 {
-                    where = " WHERE " + this.Sql(((DbFilterExpression)input).Predicate);
+                    where = (where.Length == 0 ? " WHERE " : where + " AND ") + this.Sql(((DbFilterExpression)input).Predicate);
                     input = ((DbFilterExpression)input).Input.Expression;
                 }
                 else
                 {
-                    order = " ORDER BY " + string.Join(", ", ((DbSortExpression)input).SortOrder.Select(s => this.Sql(s.Expression) + (s.Ascending ? "" : " DESC")));
+                    // The outermost sort is the one that orders the result.
+                    order = order.Length > 0 ? order : " ORDER BY " + string.Join(", ", ((DbSortExpression)input).SortOrder.Select(s => this.Sql(s.Expression) + (s.Ascending ? "" : " DESC")));
                     input = ((DbSortExpression)input).Input.Expression;
                 }
             }
