@@ -74,8 +74,7 @@ namespace ChinookEDM
         private int _ArtistId;
 
         [EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
-         [DataMemberAttribute()]
-       
+        [DataMemberAttribute()]
         public int ArtistId
         {
             get
